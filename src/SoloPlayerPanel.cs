@@ -41,6 +41,8 @@ public class SoloPlayerPanel : LobbyPlayerPanel
         if (division)
         {
             division.RemoveFromGame();
+            division = null;
+            UpdateDivision(division);
         }
     }
 
@@ -53,6 +55,7 @@ public class SoloPlayerPanel : LobbyPlayerPanel
             division.RemoveFromGame();
         }
         division = null;
+        UpdateDivision(division);
 
         // Only the first selected division is used; an empty or null selection leaves the slot
         // empty.

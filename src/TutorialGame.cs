@@ -1,0 +1,6 @@
+/// <summary>
+/// The tutorial: a game whose camera options are locked.
+/// </summary>
+public class TutorialGame : Game
+{
+}
