@@ -42,7 +42,7 @@ namespace UnityEngine
         /// Calls the method of that name and argument count, private ones and base classes' too;
         /// strings are converted to the parameter's type.
         /// </summary>
-        public static bool Send(object target, string method, params object[] args)
+        internal static bool Send(object target, string method, params object[] args)
         {
             for (Type t = target.GetType(); t != null; t = t.BaseType)
             {
@@ -59,7 +59,7 @@ namespace UnityEngine
             return false;
         }
 
-        public static void Broadcast(string message, params object[] args)
+        internal static void Broadcast(string message, params object[] args)
         {
             foreach (GameObject g in GameObject.all.Where(g => g.activeInHierarchy).ToList())
             {
@@ -106,7 +106,7 @@ namespace UnityEngine
             Rebuild();
         }
 
-        public static void Rebuild()
+        internal static void Rebuild()
         {
             foreach (Graphic g in GameObject.all.Where(g => g.activeInHierarchy).SelectMany(g => g.components.OfType<Graphic>()).ToList())
             {

@@ -68,7 +68,7 @@ namespace UnityEngine.UI
 
         public TextGenerationSettings GetGenerationSettings(Vector2 extents) => new TextGenerationSettings
         {
-            font = font, fontSize = fontSize, textAnchor = alignment, generationExtents = extents, pivot = rectTransform.pivot, richText = supportRichText
+            fontSize = fontSize, textAnchor = alignment, generationExtents = extents, pivot = rectTransform.pivot, richText = supportRichText
         };
 
         public static Vector2 GetTextAnchorPivot(TextAnchor anchor) => new Vector2((int)anchor % 3 * 0.5f, 1 - (int)anchor / 3 * 0.5f);
@@ -118,42 +118,30 @@ namespace UnityEngine.UI
         public readonly UnityEvent onClick = new UnityEvent();
     }
 
-    public class Toggle : Selectable
+    /// <summary>A control with a value; setting a new one fires onValueChanged.</summary>
+    public class Selectable<T> : Selectable
     {
-        protected bool m_IsOn;
-        public readonly UnityEvent<bool> onValueChanged = new UnityEvent<bool>();
+        protected T m_Value;
+        public readonly UnityEvent<T> onValueChanged = new UnityEvent<T>();
 
-        public bool isOn
+        protected void Set(T value)
         {
-            get => m_IsOn;
-            set
+            if (!Equals(m_Value, value))
             {
-                if (m_IsOn != value)
-                {
-                    m_IsOn = value;
-                    onValueChanged.Invoke(value);
-                }
+                m_Value = value;
+                onValueChanged.Invoke(value);
             }
         }
     }
 
-    public class Slider : Selectable
+    public class Toggle : Selectable<bool>
     {
-        protected float m_Value;
-        public readonly UnityEvent<float> onValueChanged = new UnityEvent<float>();
+        public bool isOn { get => m_Value; set => Set(value); }
+    }
 
-        public float value
-        {
-            get => m_Value;
-            set
-            {
-                if (m_Value != value)
-                {
-                    m_Value = value;
-                    onValueChanged.Invoke(value);
-                }
-            }
-        }
+    public class Slider : Selectable<float>
+    {
+        public float value { get => m_Value; set => Set(value); }
     }
 
     public class InputField : Selectable

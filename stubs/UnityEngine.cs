@@ -423,7 +423,6 @@ namespace UnityEngine
 
     public struct TextGenerationSettings
     {
-        public Font font;
         public int fontSize;
         public TextAnchor textAnchor;
         public Vector2 generationExtents;
