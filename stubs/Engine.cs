@@ -189,7 +189,7 @@ namespace UnityEngine
                     break;
                 case "send":
                     object[] arg = args.Skip(2).Cast<object>().ToArray();
-                    if (!new object[] { target }.Concat(target.components).Select(c => Send(c, args[1], arg)).ToList().Contains(true))
+                    if (new object[] { target }.Concat(target.components).Count(c => Send(c, args[1], arg)) == 0)
                     {
                         Console.WriteLine(args[0] + " has no " + args[1]);
                     }
