@@ -95,7 +95,6 @@ public static class Scene
         TextBox box = Prefabs.Add<TextBox>(mask.transform, "TextBox");
         box.mask = mask;
         box.alignment = TextAnchor.LowerCenter;
-        box.maxIterations = 100;
         box.rectTransform.sizeDelta = new Vector2(240, 160);
         box.rectTransform.pivot = new Vector2(0.5f, 0);
         box.rectTransform.localPosition = new Vector3(0, -80, 0);

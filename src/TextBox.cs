@@ -281,9 +281,9 @@ public class TextBox : Text
             int stackIndex = 0;
             while (lastIndex < text.Length)
             {
-                // Each word costs one iteration, so long texts may be cut off after maxIterations
-                // words.
-                if (++iter > maxIterations * 1)
+                // Each word and each restart cost one iteration; the budget of maxIterations per
+                // character only guards against a loop that never ends.
+                if (++iter > maxIterations * text.Length)
                     break;
 
                 int nextBreak = text.IndexOfAny(breakers, lastIndex);
@@ -370,14 +370,14 @@ public class TextBox : Text
                     lastString += ss;
                 }
 
-                // For a bottom anchor, the layout is restarted from the top with a box exactly
-                // tall enough for the lines counted so far. Example: with line height 20 and 3
-                // lines, the box is (20 + 1) * 3 = 63.
+                // For a bottom anchor, the layout is restarted from the top, in the same column,
+                // with a box exactly tall enough for the lines counted so far. Example: with line
+                // height 20 and 3 lines, the box is (20 + 1) * 3 = 63.
                 if (reverseIteration)
                 {
                     float newHeight = (lines[lines.Count - 1].height + 1) * mineLines;
                     counter++;
-                    settings.textAnchor = TextAnchor.UpperCenter;
+                    settings.textAnchor = (TextAnchor)((int)settings.textAnchor % 3);
                     settings.generationExtents.y = newHeight;
                     mineLines = lastIndex > 0 ? 1 : mineLines - 1;
                     lastIndex = 0;

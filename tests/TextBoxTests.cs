@@ -1,5 +1,6 @@
 using System.Linq;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class TextBoxTests : SceneTest
@@ -10,6 +11,7 @@ public class TextBoxTests : SceneTest
     [InlineData(TextAnchor.UpperCenter, 1f)]
     [InlineData(TextAnchor.MiddleCenter, 0.5f)]
     [InlineData(TextAnchor.LowerCenter, 0f)]
+    [InlineData(TextAnchor.LowerLeft, 0f)]
     public void EveryGlyphStaysInsideTheMask(TextAnchor anchor, float pivot)
     {
         Run("");
@@ -17,12 +19,16 @@ public class TextBoxTests : SceneTest
         box.alignment = anchor;
         box.rectTransform.pivot = new Vector2(0.5f, pivot);
         box.rectTransform.localPosition = new Vector3(0, 160 * pivot - 80, 0);
+        box.mask.points = new[] { new Vector2(-121, -80), new Vector2(120, -80), new Vector2(50, 80), new Vector2(-121, 80) };
         Run(null, "set TextBox " + text, "show");
         var glyphs = box.mesh.vertices.Chunk(4).Where(q => q[0].position.x != q[1].position.x).ToList();
         Assert.Equal(text.Count(c => c != ' '), glyphs.Count);
         Assert.All(glyphs.SelectMany(q => q), v => Assert.True(box.Inside(v.position)));
         Assert.Equal(text, box.modifiedText.Replace('\n', ' '));
         Assert.Contains('\n', box.modifiedText);
+        float column = Text.GetTextAnchorPivot(anchor).x;
+        Rect rect = box.rectTransform.rect;
+        Assert.All(glyphs.GroupBy(q => q[0].position.y), line => Assert.Equal(Mathf.Lerp(rect.xMin, rect.xMax, column), Mathf.Lerp(line.Min(q => q[0].position.x), line.Max(q => q[1].position.x), column), 1));
     }
 
     [Fact]
