@@ -254,14 +254,14 @@ public class TextBox : Text
 
         int iter;
 
-        StringBuilder space = new StringBuilder(text);
+        StringBuilder builder = new StringBuilder(text);
 
         int lastPos = -1;
 
         iter = 0;
         addedNewLines.Clear();
 
-        string textString = UpdateText(space);
+        string textString = UpdateText(builder);
         if (string.IsNullOrEmpty(textString) || maxIterations <= 0)
         {
             modifiedText = string.Empty;
@@ -273,10 +273,10 @@ public class TextBox : Text
             char[] breakers = new char[]{' ', '\n'};
             
             int lastIndex = 0;
-            space = new StringBuilder();
+            builder = new StringBuilder();
             List<string> tags = new List<string>();
             string lastString = string.Empty;
-            int mineLines = 1;
+            int lineCount = 1;
             int counter = 1;
             int stackIndex = 0;
             while (lastIndex < text.Length)
@@ -288,16 +288,16 @@ public class TextBox : Text
 
                 int nextBreak = text.IndexOfAny(breakers, lastIndex);
 
-                string ss;
+                string word;
                 if (nextBreak == -1)
-                    ss = text.Substring(lastIndex);
+                    word = text.Substring(lastIndex);
                 else
-                    ss = text.Substring(lastIndex, nextBreak - lastIndex + 1);
+                    word = text.Substring(lastIndex, nextBreak - lastIndex + 1);
 
                 // Tracks rich-text tags still open in this piece, so they can be closed
                 // temporarily while the layout is measured.
-                MatchCollection newTags = System.Text.RegularExpressions.Regex.Matches(ss, @"\<(\w+)=?.*?\>");
-                MatchCollection endTags = System.Text.RegularExpressions.Regex.Matches(ss, @"\</(.*?)\>");
+                MatchCollection newTags = System.Text.RegularExpressions.Regex.Matches(word, @"\<(\w+)=?.*?\>");
+                MatchCollection endTags = System.Text.RegularExpressions.Regex.Matches(word, @"\</(.*?)\>");
                 
                 foreach(System.Text.RegularExpressions.Match m in newTags)
                 {
@@ -311,45 +311,45 @@ public class TextBox : Text
                         tags.RemoveAt(stackIndex);
                 }
                 
-                space.Append(ss);
+                builder.Append(word);
                 if (tags.Count > 0)
                 {
                     // Marks where the temporary closing tags start, so they can be removed again
                     // after measuring.
-                    stackIndex = space.Length;
+                    stackIndex = builder.Length;
                     for (int i = tags.Count - 1; i >= 0; i--)
                     {
-                        space.Append("</");
-                        space.Append(tags[i]);
-                        space.Append(">");
+                        builder.Append("</");
+                        builder.Append(tags[i]);
+                        builder.Append(">");
                     }
                 }
 
 
-                UpdateText(space);
+                UpdateText(builder);
                 if (tags.Count > 0)
                 {
-                    space.Remove(stackIndex, space.Length - stackIndex);
+                    builder.Remove(stackIndex, builder.Length - stackIndex);
                 }
 
-                int brokenLine = FindBrokenLine(space.ToString());
+                int brokenLine = FindBrokenLine(builder.ToString());
                 bool reverseIteration = false;
                 // A glyph outside the mask on the current or an earlier line means the word that
                 // was just added goes onto a new line.
-                if (brokenLine <= mineLines - 1 && brokenLine >= 0)
+                if (brokenLine <= lineCount - 1 && brokenLine >= 0)
                 {
                     if (lastIndex > 0)
-                        space[lastIndex - 1] = '\n';
-                    lastString = space.ToString();
-                    mineLines++;
-                    if (reverse && mineLines > counter)
+                        builder[lastIndex - 1] = '\n';
+                    lastString = builder.ToString();
+                    lineCount++;
+                    if (reverse && lineCount > counter)
                         reverseIteration = true;
                 }
-                else if (lines.Count == mineLines)
+                else if (lines.Count == lineCount)
                 {
-                    lastString += ss;
+                    lastString += word;
                 }
-                else if (lines.Count > mineLines)
+                else if (lines.Count > lineCount)
                 {
                     // The generator wrapped on its own; its last wrap point is turned into an
                     // explicit line break.
@@ -358,16 +358,16 @@ public class TextBox : Text
 
                     if (lineBreak >= 0)
                     {
-                        space[lineBreak] = '\n';
-                        mineLines++;
-                        if (reverse && mineLines > counter)
+                        builder[lineBreak] = '\n';
+                        lineCount++;
+                        if (reverse && lineCount > counter)
                             reverseIteration = true;
                     } 
                 }
                 else
                 {
                     Debug.LogError("Oh no");
-                    lastString += ss;
+                    lastString += word;
                 }
 
                 // For a bottom anchor, the layout is restarted from the top, in the same column,
@@ -375,14 +375,14 @@ public class TextBox : Text
                 // height 20 and 3 lines, the box is (20 + 1) * 3 = 63.
                 if (reverseIteration)
                 {
-                    float newHeight = (lines[lines.Count - 1].height + 1) * mineLines;
+                    float newHeight = (lines[lines.Count - 1].height + 1) * lineCount;
                     counter++;
                     settings.textAnchor = (TextAnchor)((int)settings.textAnchor % 3);
                     settings.generationExtents.y = newHeight;
-                    mineLines = lastIndex > 0 ? 1 : mineLines - 1;
+                    lineCount = lastIndex > 0 ? 1 : lineCount - 1;
                     lastIndex = 0;
                     tags.Clear();
-                    space = new StringBuilder();
+                    builder = new StringBuilder();
                 }
                 else
                 {
@@ -391,15 +391,15 @@ public class TextBox : Text
                     lastIndex = nextBreak + 1;
                 }
             }
-            lastString = UpdateText(space);
+            lastString = UpdateText(builder);
 
             if (counter > lines.Count && reverse)
             {
-                int fb = -1;
+                int brokenLine = -1;
                 int tries = 0;
                 // Shifts the glyphs down one unit at a time until one leaves the mask, then undoes
                 // that step; gives up after about fifty tries.
-                while (fb == -1)
+                while (brokenLine == -1)
                 {
                     int nVertices = vertices.Count - 4;
                     for (int y = 0; y < nVertices; y++)
@@ -410,9 +410,9 @@ public class TextBox : Text
                         vertices[y] = v;
                     }
                         
-                    fb = FindBrokenLine(lastString);
+                    brokenLine = FindBrokenLine(lastString);
                         
-                    if (fb >= 0)
+                    if (brokenLine >= 0)
                     {
                         for (int y = 0; y < nVertices; y++)
                         {
@@ -464,7 +464,7 @@ public class TextBox : Text
                 {
                     int lastIndex = addedNewLines[addedNewLines.Count - 1];
                     addedNewLines.RemoveAt(addedNewLines.Count - 1);
-                    space[lastIndex] = ' ';
+                    builder[lastIndex] = ' ';
                     lastBreak = lastIndex - 1;
                 }
 
@@ -476,12 +476,12 @@ public class TextBox : Text
 
                 if (breakPosition < textString.Length && breakPosition >= 0)
                 {
-                    space[breakPosition] = '\n';
+                    builder[breakPosition] = '\n';
                     addedNewLines.Add(breakPosition);
                 }
 
                 lastPos = brokenLineIndex;
-                textString = UpdateText(space);
+                textString = UpdateText(builder);
             }
 
             if (iter >= maxIterations)
@@ -518,14 +518,14 @@ public class TextBox : Text
             Vector3 pos = v.position;
             if (!Inside(pos))
             {
-                int pi = i / 4;
+                int charIndex = i / 4;
                 // Spaces and line breaks may lie outside the mask; only visible characters count
                 // as overflow.
-                if (pi < text.Length && text[pi] != ' ' && text[pi] != '\n')
+                if (charIndex < text.Length && text[charIndex] != ' ' && text[charIndex] != '\n')
                 {
                     for (int l = lines.Count - 1; l >=0; l--)
                     {
-                        if (pi >= lines[l].startCharIdx)
+                        if (charIndex >= lines[l].startCharIdx)
                         {
                             return !reverse ? l : lines.Count - l - 1;
                         }
