@@ -45,7 +45,6 @@ public class PolygonMask : MonoBehaviour
     /// </summary>
     public bool Inside (Vector2 point)
     {
-        Vector2 pos = point;
         bool isInside = false;
         for (int i = 0, j = points.Length - 1; i < points.Length; j = i++)
         {
@@ -53,9 +52,9 @@ public class PolygonMask : MonoBehaviour
             Vector2 v2 = points[j];
             // The half-open test on y counts a vertex shared by two edges only once and skips
             // horizontal edges, which also avoids dividing by zero below.
-            if (v1.y < pos.y && v2.y >= pos.y || v2.y < pos.y && v1.y >= pos.y)
+            if (v1.y < point.y && v2.y >= point.y || v2.y < point.y && v1.y >= point.y)
             {
-                if (pos.x < (v2.x - v1.x) * (pos.y - v1.y) / (v2.y - v1.y) + v1.x)
+                if (point.x < (v2.x - v1.x) * (point.y - v1.y) / (v2.y - v1.y) + v1.x)
                 {
                     isInside = !isInside;
                 }

@@ -252,13 +252,11 @@ public class TextBox : Text
         reverse = settings.textAnchor == TextAnchor.LowerCenter || settings.textAnchor == TextAnchor.LowerLeft || settings.textAnchor == TextAnchor.LowerRight;
         bool middle = settings.textAnchor == TextAnchor.MiddleCenter || settings.textAnchor == TextAnchor.MiddleLeft || settings.textAnchor == TextAnchor.MiddleRight;
 
-        int iter;
-
         StringBuilder builder = new StringBuilder(text);
 
         int lastPos = -1;
 
-        iter = 0;
+        int iter = 0;
         addedNewLines.Clear();
 
         string textString = UpdateText(builder);
@@ -296,15 +294,15 @@ public class TextBox : Text
 
                 // Tracks rich-text tags still open in this piece, so they can be closed
                 // temporarily while the layout is measured.
-                MatchCollection newTags = System.Text.RegularExpressions.Regex.Matches(word, @"\<(\w+)=?.*?\>");
-                MatchCollection endTags = System.Text.RegularExpressions.Regex.Matches(word, @"\</(.*?)\>");
+                MatchCollection newTags = Regex.Matches(word, @"\<(\w+)=?.*?\>");
+                MatchCollection endTags = Regex.Matches(word, @"\</(.*?)\>");
                 
-                foreach(System.Text.RegularExpressions.Match m in newTags)
+                foreach(Match m in newTags)
                 {
                     tags.Add(m.Groups[1].Value);
                 }
 
-                foreach(System.Text.RegularExpressions.Match m in endTags)
+                foreach(Match m in endTags)
                 {
                     stackIndex = tags.LastIndexOf(m.Groups[1].Value);
                     if (stackIndex >= 0)
@@ -503,9 +501,8 @@ public class TextBox : Text
 
     int FindBrokenLine(string text)
     {
-        // The local is always forced to false, so lines are always scanned from the top.
-        bool reverse = this.reverse;
-        reverse = false;
+        // Lines are always scanned from the top.
+        bool reverse = false;
 
         int start = !reverse ? 0 : (vertices.Count - 4);
         int end   = !reverse ? (vertices.Count - 4) : 0;
@@ -514,9 +511,7 @@ public class TextBox : Text
 
         for (int i = start; (!reverse) ? i < end : i >= 0; i += step)
         {
-            UIVertex v = vertices[i];
-            Vector3 pos = v.position;
-            if (!Inside(pos))
+            if (!Inside(vertices[i].position))
             {
                 int charIndex = i / 4;
                 // Spaces and line breaks may lie outside the mask; only visible characters count
@@ -548,7 +543,6 @@ public class TextBox : Text
             return true;
         // Converts from this text's local space to the mask's local space before testing.
         Vector3 p = mask.rectTransform.InverseTransformPoint(this.rectTransform.TransformPoint(point));
-        bool inside = mask.Inside(p);
-        return inside;
+        return mask.Inside(p);
     }
 }
