@@ -98,9 +98,9 @@ public class OptionsScreen : MonoBehaviour
         SoundManager.AudioVolume = vol;
     }
 
-    public void ZoomSensitivity(float vol)
+    public void ZoomSensitivity(float sensitivity)
     {
-        Options.zoomSensitivity.Value = vol;
+        Options.zoomSensitivity.Value = sensitivity;
     }
 
     public void SkipToggleChanged(bool val)
